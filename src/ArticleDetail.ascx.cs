@@ -95,8 +95,7 @@ public partial class widgets_ArticleDetail : UserControl
                 author += ",";
         }
 
-        // The title is already encoded, so this encodes it a second time for the session value.
-        Session["PageTitle"] = title.HtmlEncode();
+        Session["PageTitle"] = title;
 
         litTitle.Text    = title;
         litAuthor.Text   = author.HtmlEncode();

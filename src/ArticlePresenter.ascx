@@ -1,0 +1,2 @@
+<%@ Control Language="C#" Inherits="widgets_ArticlePresenter" %>
+<div class="article-text"><asp:Literal ID="litArticle" runat="server" /></div>

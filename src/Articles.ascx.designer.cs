@@ -1,0 +1,4 @@
+public partial class widgets_Articles
+{
+    protected global::widgets_ArticlesList al;
+}
