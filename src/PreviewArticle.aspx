@@ -1,0 +1,5 @@
+<%@ Page Language="C#" MasterPageFile="~/Site.master" %>
+<%@ Register Src="~/ArticleDetail.ascx" TagPrefix="uc" TagName="ArticleDetail" %>
+<asp:Content ContentPlaceHolderID="MainContent" runat="server">
+    <uc:ArticleDetail ID="ArticleDetail1" runat="server" />
+</asp:Content>
