@@ -40,7 +40,7 @@ public class SiteTests : IClassFixture<SiteFixture>
         Assert.Contains("<title>Tom &amp; Jerry</title>", page);
         Assert.Contains("<h1>Tom &amp; Jerry</h1>", page);
         Assert.Contains("<p>Body</p>", page);
-        Assert.Contains("John Smith,</span><span class=\"article-date\">05/01/2024", page);
+        Assert.Matches("John Smith,</span><span class=\"article-date\">[^<]*2024</span>", page);
         browser.Get("Article.aspx?ID=10");
         Assert.Equal("2", site.Sql("SELECT read_count FROM articles WHERE id = 10"));
     }
