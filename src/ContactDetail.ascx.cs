@@ -9,10 +9,9 @@ using MethodExtensions;
 public partial class widgets_ContactDetail : UserControl
 {
     /// <summary>
-    /// Sets from the name as given; the decoded result of HtmlDecode is discarded, so the match
-    /// compares against the raw value.
+    /// Sets from the name as given, HTML-decoded before the match.
     /// </summary>
-    public string ContactName      { set { Server.HtmlDecode(value); bindData(value); } }
+    public string ContactName      { set { bindData(Server.HtmlDecode(value)); } }
     public int    ContactID        { set { bindData(value); }}
 
     /// <summary>
@@ -157,9 +156,9 @@ public partial class widgets_ContactDetail : UserControl
         string    sort1      = data["sort1"].ToString().Trim();
         string    sort2      = data["sort2"].ToString().Trim();
         string    sort3      = data["sort3"].ToString().Trim();
-        // Convert.ToDateTime throws on a value it cannot parse, so a bad date stops the card even
-        // though the date is not shown.
-        DateTime? updatedOn  = Convert.ToDateTime(data["date"]);
+        // A null or empty date stays null; Convert.ToDateTime throws on a value it cannot parse, so
+        // a bad date stops the card even though the date is not shown.
+        DateTime? updatedOn  = data["date"].NullToEmptyString().Trim().Length > 0 ? Convert.ToDateTime(data["date"]) : (DateTime?)null;
 
         // contact is not published
         if (!published)
@@ -372,7 +371,7 @@ public partial class widgets_ContactDetail : UserControl
     {
         try
         {
-            string url = "http://www.stopforumspam.com/api?email=" + email.Trim();
+            string url = "http://www.stopforumspam.com/api?email=" + Uri.EscapeDataString(email.Trim());
             WebClient client = new WebClient();
             string result = client.DownloadString(url);
 
@@ -533,19 +532,23 @@ public partial class widgets_ContactDetail : UserControl
         // send message
         try
         {
-            SmtpClient client = new SmtpClient(mail_server);
-            client.UseDefaultCredentials = false;
-            client.Credentials = new NetworkCredential(mail_user, mail_password);
+            using (SmtpClient client = new SmtpClient(mail_server))
+            {
+                client.UseDefaultCredentials = false;
+                client.Credentials = new NetworkCredential(mail_user, mail_password);
 
-            // The visitor's address is used as the sender, so the contact can reply directly.
-            MailMessage msg = new MailMessage(new MailAddress(fromEmail, fromName), new MailAddress(contactEmail, contactEmail));
-            // Sent as plain text so the visitor's message is never rendered as HTML in the
-            // contact's mail client.
-            msg.IsBodyHtml = false;
-            msg.Subject = subject;
-            msg.Body = message;
+                // The visitor's address is used as the sender, so the contact can reply directly.
+                using (MailMessage msg = new MailMessage(new MailAddress(fromEmail, fromName), new MailAddress(contactEmail, contactEmail)))
+                {
+                    // Sent as plain text so the visitor's message is never rendered as HTML in the
+                    // contact's mail client.
+                    msg.IsBodyHtml = false;
+                    msg.Subject = subject;
+                    msg.Body = message;
 
-            client.Send(msg);
+                    client.Send(msg);
+                }
+            }
         }
         catch
         {

@@ -16,9 +16,9 @@ public partial class widgets_PageDetail : UserControl
         if (IsPostBack)
             return;
 
-        // Reset on each first load; the query check follows because a bare URL shows nothing.
+        // Reset on each first load; without a page id in the query the page shows nothing.
         ViewState["pt"] = string.Empty;
-        if (Request.QueryString.Count == 0)
+        if (Request.QueryString["pageid"] == null)
         {
             return;
         }
@@ -35,6 +35,7 @@ public partial class widgets_PageDetail : UserControl
         string title         = row["title"].ToString().Trim().HtmlEncode();
         string text          = row["text"].ToString().Trim();
         string permission    = row["permission"].ToString().Trim();
+        ViewState["permission"] = Utils.Security.Encrypt(permission);
 
         // if long title is not empty, use that, otherwise use title
         if (longTitle.Length > 0)

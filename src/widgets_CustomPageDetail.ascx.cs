@@ -33,9 +33,8 @@ public class widgets_CustomPageDetail : UserControl
             ViewState["pt"] = string.Empty;
 
 
-            // Any query string at all is taken to carry "id"; without it the Trim call below
-            // throws.
-            if(Request.QueryString.Count == 0) {
+            // Without an "id" in the query string the page stays empty.
+            if(Request.QueryString["id"] == null) {
                 return;
             }
             int ID = Request.QueryString["id"].Trim().ToInt32();

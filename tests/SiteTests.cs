@@ -119,6 +119,9 @@ public class SiteTests : IClassFixture<SiteFixture>
         Assert.Contains("<td class=\"contact-website first\">Website</td><td class=\"contact-website-value second\"><a href=\"https://example.com\"", card);
         Assert.Contains("<td class=\"contact-facebook-value second\">javascript:alert(1)</td>", card);
         Assert.DoesNotContain("<h1>", browser.Get("Contact.aspx?id=41"));
+        site.Sql("INSERT OR IGNORE INTO contacts (id, name, published, date) VALUES (42, 'Undated', 1, NULL), (43, 'Blank date', 1, '')");
+        Assert.Contains("<h1>Undated</h1>", browser.Get("Contact.aspx?id=42"));
+        Assert.Contains("<h1>Blank date</h1>", browser.Get("Contact.aspx?id=43"));
     }
 
     [Fact]
@@ -155,6 +158,11 @@ public class SiteTests : IClassFixture<SiteFixture>
         Assert.Contains("<h1>Long &amp; title</h1>", page);
         Assert.Contains("<p>open</p>", page);
         Assert.Contains("<h1>Only title</h1>", browser.Get("Page.aspx?pageid=51"));
+        foreach (string path in new[] { "Page.aspx", "CustomPage.aspx" })
+        {
+            Assert.DoesNotContain("<h1>", browser.Get(path + "?other=1"));
+            Assert.Equal("/" + path, browser.LastAddress.AbsolutePath);
+        }
     }
 
     [Fact]

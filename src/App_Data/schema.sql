@@ -61,7 +61,7 @@ CREATE TABLE contacts (
     sort1     TEXT,
     sort2     TEXT,
     sort3     TEXT,
-    date      DATETIME NOT NULL DEFAULT CURRENT_TIMESTAMP
+    date      TEXT DEFAULT CURRENT_TIMESTAMP
 );
 
 CREATE TABLE contact_form (
