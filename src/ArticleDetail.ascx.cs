@@ -31,8 +31,7 @@ public partial class widgets_ArticleDetail : UserControl
         System.IO.FileInfo oInfo = new System.IO.FileInfo(sPath);
 
         // the source page name
-        string sRet = oInfo.Name;
-        return sRet;
+        return oInfo.Name;
     }
 
     protected void Page_Load(object sender, EventArgs e)
@@ -58,18 +57,18 @@ public partial class widgets_ArticleDetail : UserControl
         ZAdmin.Articles.UpdateArticleReadCount(articleId);
         DataRow article   = articles.Rows[0];
 
-        string    title   = article["title"].ToString().Trim().HtmlEncode();
-        string    text    = article["text"].ToString().Trim();
-        string    author  = article["author"].ToString().Trim();
-        string    aalias  = article["author_alias"].ToString().Trim();
-        string    date    = Convert.ToDateTime(article["date"]).ToShortDateString();
-        bool      atitlet = article["show_title"].NullToTrueValue();
-        bool      aauthort= article["show_author"].NullToTrueValue();
-        bool      adatet  = article["show_date"].NullToTrueValue();
+        string    title       = article["title"].ToString().Trim().HtmlEncode();
+        string    text        = article["text"].ToString().Trim();
+        string    author      = article["author"].ToString().Trim();
+        string    authorAlias = article["author_alias"].ToString().Trim();
+        string    date        = Convert.ToDateTime(article["date"]).ToShortDateString();
+        bool      showTitle   = article["show_title"].NullToTrueValue();
+        bool      showAuthor  = article["show_author"].NullToTrueValue();
+        bool      showDate    = article["show_date"].NullToTrueValue();
 
         // An author alias wins; otherwise the user's first and last names are used only when both
         // are present, else the raw author value stays.
-        if (aalias.Length == 0)
+        if (authorAlias.Length == 0)
         {
             DataTable users = ZAdmin.RolesLogins.GetUser(author);
             if (users.Rows.Count > 0)
@@ -84,14 +83,14 @@ public partial class widgets_ArticleDetail : UserControl
         }
         else
         {
-            author = aalias;
+            author = authorAlias;
         }
 
         if (author.Length > 0)
         {
             // The trailing comma separates author from the date and is added only when the date is
             // shown.
-            if (adatet)
+            if (showDate)
                 author += ",";
         }
 
@@ -101,9 +100,9 @@ public partial class widgets_ArticleDetail : UserControl
         litAuthor.Text   = author.HtmlEncode();
         litDate.Text     = date.HtmlEncode();
 
-        phTitle.Visible  = atitlet;
-        phAuthor.Visible = aauthort;
-        phDate.Visible   = adatet;
+        phTitle.Visible  = showTitle;
+        phAuthor.Visible = showAuthor;
+        phDate.Visible   = showDate;
 
         ArticlePresenter1.ParseArticle(text);
 
@@ -122,13 +121,13 @@ public partial class widgets_ArticleDetail : UserControl
         string title = Session["article.title"].ToString().Trim();
         string text = Session["article.text"].ToString().Trim();
         string author = Session["article.author"].ToString().Trim();
-        string aalias = Session["article.alias"].ToString().Trim();
+        string authorAlias = Session["article.alias"].ToString().Trim();
         string date = Convert.ToDateTime(Session["article.date"]).ToShortDateString();
-        bool atitlet = Session["article.showTitle"].NullToTrueValue();
-        bool aauthort = Session["article.showAuthor"].NullToTrueValue();
-        bool adatet = Session["article.showDate"].NullToTrueValue();
+        bool showTitle = Session["article.showTitle"].NullToTrueValue();
+        bool showAuthor = Session["article.showAuthor"].NullToTrueValue();
+        bool showDate = Session["article.showDate"].NullToTrueValue();
         
-        if (aalias.Length == 0)
+        if (authorAlias.Length == 0)
         {
             DataTable users = ZAdmin.RolesLogins.GetUser(author);
             if (users.Rows.Count > 0)
@@ -143,12 +142,12 @@ public partial class widgets_ArticleDetail : UserControl
         }
         else
         {
-            author = aalias;
+            author = authorAlias;
         }
 
         if (author.Length > 0)
         {
-            if (adatet)
+            if (showDate)
                 author += ",";
         }
 
@@ -158,9 +157,9 @@ public partial class widgets_ArticleDetail : UserControl
         litAuthor.Text = author.HtmlEncode();
         litDate.Text = date.HtmlEncode();
 
-        phTitle.Visible = atitlet;
-        phAuthor.Visible = aauthort;
-        phDate.Visible = adatet;
+        phTitle.Visible = showTitle;
+        phAuthor.Visible = showAuthor;
+        phDate.Visible = showDate;
 
         if (author.Length == 0)
             phAuthor.Visible = false;
