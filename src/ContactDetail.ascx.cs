@@ -443,7 +443,7 @@ public partial class widgets_ContactDetail : UserControl
             };
 
         // With no form settings row the ban lists are skipped and the spam check stays on.
-        bool doNorceCheck = true;
+        bool doSpamCheck = true;
         DataRow formData = ZAdmin.Contacts.GetContactFormData();
         if (formData != null)
         {
@@ -452,7 +452,7 @@ public partial class widgets_ContactDetail : UserControl
             string[] banEmails   = formData["banemails"].ToString().Trim().Split(";".ToCharArray(), StringSplitOptions.RemoveEmptyEntries);
             string[] banSubjects = formData["banSubjects"].ToString().Trim().Split(";".ToCharArray(), StringSplitOptions.RemoveEmptyEntries);
             string[] banMessages = formData["banMessages"].ToString().Trim().Split(";".ToCharArray(), StringSplitOptions.RemoveEmptyEntries);
-            doNorceCheck = formData["emailCheck"].NullToTrueValue();
+            doSpamCheck = formData["emailCheck"].NullToTrueValue();
 
             // email
             if (isBanned(banEmails, fromEmail))
@@ -488,7 +488,7 @@ public partial class widgets_ContactDetail : UserControl
         }
 
         // stop forum spam
-        if (doNorceCheck && emailIsOnSpamList(fromEmail))
+        if (doSpamCheck && emailIsOnSpamList(fromEmail))
         {
             alert("This e-mail address is in Spam database. Posting comment disabled");
             return;
