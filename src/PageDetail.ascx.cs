@@ -71,8 +71,8 @@ public partial class widgets_PageDetail : UserControl
                 phDetail.Visible = false;
                 phDisabled.Visible = false;
                 // redirect
-                string data2 = Utils.Security.Encrypt(Request.RawUrl + "///" + permission);
-                string encodedUrl = Server.UrlEncode(data2);
+                string authorizeData = Utils.Security.Encrypt(Request.RawUrl + "///" + permission);
+                string encodedUrl = Server.UrlEncode(authorizeData);
                 Response.Redirect("z-admin/Authorize.aspx?data=" + encodedUrl);
             }
         }

@@ -73,10 +73,10 @@ public class widgets_CustomPageDetail : UserControl
                 else {
                     // The return URL and required group are joined with "///" and encrypted, then
                     // URL-encoded so the result survives as a query value.
-                    string data2 = Server.UrlEncode(Utils.Security.Encrypt(Request.RawUrl + "///" + permission));
+                    string authorizeData = Server.UrlEncode(Utils.Security.Encrypt(Request.RawUrl + "///" + permission));
                     // This overload ends the response, so the visibility settings below are not
                     // reached when the redirect happens.
-                    Response.Redirect("z-admin/Authorize.aspx?data=" + data2);
+                    Response.Redirect("z-admin/Authorize.aspx?data=" + authorizeData);
 
                     phAuthorization.Visible = true;
                     phDetail.Visible = false;
