@@ -17,13 +17,13 @@ public partial class widgets_Articles : System.Web.UI.UserControl
         if (column == null)
             return;
 
-        int al = column["articles_list"].NullToZero();
+        int articlesList = column["articles_list"].NullToZero();
         // A zero or null list setting is passed on as -1.
-        if (al == 0)
-            al = -1;
+        if (articlesList == 0)
+            articlesList = -1;
         // The column id is handed on as the category filter.
         this.al.Categories = id;
-        this.al.DataID = al;
+        this.al.DataID = articlesList;
     }
 
     protected void Page_Load(object sender, EventArgs e)
