@@ -70,8 +70,7 @@ public class widgets_PageErrorPresenter : UserControl
                     if(data.Rows.Count > 0) {
                         string codeText = data.Rows[0]["value"].NullToEmptyString().Trim();
 
-                        Tuple<string, string> tuple = new Tuple<string, string>(statusTitle, codeText);
-                        return tuple;
+                        return new Tuple<string, string>(statusTitle, codeText);
                     }
                 }
             }
