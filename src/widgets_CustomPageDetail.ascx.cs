@@ -37,8 +37,8 @@ public class widgets_CustomPageDetail : UserControl
             if(Request.QueryString["id"] == null) {
                 return;
             }
-            int ID = Request.QueryString["id"].Trim().ToInt32();
-            DataTable data = ZAdmin.CustomPages.GetPageByID(ID);
+            int id = Request.QueryString["id"].Trim().ToInt32();
+            DataTable data = ZAdmin.CustomPages.GetPageByID(id);
             if(data.Rows.Count == 0) {
                 return;
             }

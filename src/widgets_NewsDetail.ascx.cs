@@ -36,8 +36,8 @@ public class widgets_NewsDetail : UserControl
                 return;
             }
 
-            int ID = newsID.ToInt32();
-            DataTable data = ZAdmin.News.GetNewsByID(ID);
+            int id = newsID.ToInt32();
+            DataTable data = ZAdmin.News.GetNewsByID(id);
             if(data.Rows.Count == 0) {
                 return;
             }
